@@ -54,11 +54,11 @@ public class ApiTests
     }
 
     [Fact]
-    public async Task SellLowersStockAndIgnoresTooLargeQuantity()
+    public async Task SellLowersStockAndRejectsTooLargeQuantity()
     {
         await AddProduct("sold");
         Assert.Equal(HttpStatusCode.NoContent, (await client.PutAsJsonAsync("/api/Products/sell/sold", 2)).StatusCode);
-        Assert.Equal(HttpStatusCode.NoContent, (await client.PutAsJsonAsync("/api/Products/sell/sold", 4)).StatusCode);
+        Assert.Equal(HttpStatusCode.BadRequest, (await client.PutAsJsonAsync("/api/Products/sell/sold", 4)).StatusCode);
         Assert.Equal(3, (await client.GetFromJsonAsync<Product>("/api/Products/sold"))!.Stock);
     }
 

@@ -16,7 +16,8 @@ namespace MyAllProject.Controllers
         [HttpGet]
         public ActionResult<IEnumerable<CarTracking>> GetAllTracking()
         {
-            return Ok(_trackingDate);
+            lock (_trackingDate)
+                return Ok(_trackingDate.ToList());
         }
 
         // 2. Get Tracking by Car ID
@@ -24,10 +25,13 @@ namespace MyAllProject.Controllers
         public ActionResult<CarTracking> GetTrackingByCarID(int CarId)
         {
             // CarId is not unique; with duplicates only the first entry added is returned.
-            var track = _trackingDate.FirstOrDefault(t => t.CarId == CarId);
-            if (track == null)
-                return NotFound("Tracking not found");
-            return Ok(track);
+            lock (_trackingDate)
+            {
+                var track = _trackingDate.FirstOrDefault(t => t.CarId == CarId);
+                if (track == null)
+                    return NotFound("Tracking not found");
+                return Ok(track);
+            }
         }
 
         // 3. Send Tracking Position
@@ -36,7 +40,8 @@ namespace MyAllProject.Controllers
         {
             // Any client-sent Timetamp is overwritten with the server's UTC time.
             tracking.Timetamp = DateTime.UtcNow;
-            _trackingDate.Add(tracking);
+            lock (_trackingDate)
+                _trackingDate.Add(tracking);
             // The anonymous property is named CarId so it binds to the {CarId} route value of
             // GetTrackingByCarID.
             return CreatedAtAction(nameof(GetTrackingByCarID), new { tracking.CarId }, tracking);
@@ -46,19 +51,22 @@ namespace MyAllProject.Controllers
         [HttpPut("{carId}")]
         public ActionResult UpdateTracking(int carId, [FromBody] CarTracking updatedTracking)
         {
-            var track = _trackingDate.FirstOrDefault(t => t.CarId == carId);
-            if (track == null)
-                return NotFound("Data not found");
+            lock (_trackingDate)
+            {
+                var track = _trackingDate.FirstOrDefault(t => t.CarId == carId);
+                if (track == null)
+                    return NotFound("Data not found");
 
 
-            // CarId is not copied, so the entry keeps the id from the route.
-            track.Brand = updatedTracking.Brand;
-            track.OwnerName = updatedTracking.OwnerName;
-            track.Latitude = updatedTracking.Latitude;
-            track.Longitude = updatedTracking.Longitude;
-            track.Timetamp = DateTime.UtcNow;
+                // CarId is not copied, so the entry keeps the id from the route.
+                track.Brand = updatedTracking.Brand;
+                track.OwnerName = updatedTracking.OwnerName;
+                track.Latitude = updatedTracking.Latitude;
+                track.Longitude = updatedTracking.Longitude;
+                track.Timetamp = DateTime.UtcNow;
 
-            return Ok(track);
+                return Ok(track);
+            }
 
         }
 
@@ -66,13 +74,16 @@ namespace MyAllProject.Controllers
         [HttpDelete]
         public ActionResult DeleteTracking(int carId)
         {
-            var trackData = _trackingDate.FirstOrDefault(t => t.CarId == carId);
-            if (trackData == null)
-                return NotFound("Data not found");
+            lock (_trackingDate)
+            {
+                var trackData = _trackingDate.FirstOrDefault(t => t.CarId == carId);
+                if (trackData == null)
+                    return NotFound("Data not found");
 
-            // Only the first match is removed; further entries with the same CarId stay.
-            _trackingDate.Remove(trackData);
-            return NoContent();
+                // Only the first match is removed; further entries with the same CarId stay.
+                _trackingDate.Remove(trackData);
+                return NoContent();
+            }
         }
 
     }

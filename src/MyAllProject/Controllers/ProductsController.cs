@@ -15,7 +15,8 @@ namespace MyAllProject.Controllers
         [HttpGet]
         public ActionResult<IEnumerable<Product>> GetProducts() //ActionResults == Verträge mit Swagger
         {
-            return Ok(products);
+            lock (products)
+                return Ok(products.ToList());
         }
 
         // GET api/products/{name}
@@ -23,10 +24,13 @@ namespace MyAllProject.Controllers
         public ActionResult<Product> GetProduct(string name)
         {
             // Name match is exact and case sensitive; duplicate names return the first added.
-            var product = products.FirstOrDefault(p => p.Name == name);
-            if (product == null)
-                return NotFound("Product not found");
-            return Ok(product);
+            lock (products)
+            {
+                var product = products.FirstOrDefault(p => p.Name == name);
+                if (product == null)
+                    return NotFound("Product not found");
+                return Ok(product);
+            }
         }
 
         // 2. StockAdd
@@ -34,7 +38,8 @@ namespace MyAllProject.Controllers
         public ActionResult AddProduct(Product product)
         {
             // Duplicate names are accepted; later ones are unreachable by name lookup.
-            products.Add(product);
+            lock (products)
+                products.Add(product);
             return CreatedAtAction(nameof(GetProduct), new { product.Name }, product);
         }
 
@@ -42,25 +47,34 @@ namespace MyAllProject.Controllers
         [HttpPut("{name}")]
         public ActionResult UpdatePrice(string name, [FromBody] decimal newPrice)
         {
-            var product = products.FirstOrDefault(p => p.Name == name);
-            if (product == null)
-                return NotFound("Product not found");
+            lock (products)
+            {
+                var product = products.FirstOrDefault(p => p.Name == name);
+                if (product == null)
+                    return NotFound("Product not found");
 
-            product.UpdatePrice(newPrice);
-            return NoContent();
+                product.UpdatePrice(newPrice);
+                return NoContent();
+            }
         }
 
         // PUT api/products/sell/{name}
         [HttpPut("sell/{name}")]
         public ActionResult SellProduct(string name, [FromBody] int quantity)
         {
-            var product = products.FirstOrDefault(p => p.Name == name);
-            if (product == null)
-                return NotFound("Product not found");
+            lock (products)
+            {
+                var product = products.FirstOrDefault(p => p.Name == name);
+                if (product == null)
+                    return NotFound("Product not found");
 
-            // Invalid quantities are ignored silently but still answer 204.
-            product.Sell(quantity);
-            return NoContent();
+                // Sell ignores an invalid quantity and leaves Stock as it was; that answers 400.
+                var stock = product.Stock;
+                product.Sell(quantity);
+                if (product.Stock == stock)
+                    return BadRequest("Invalid quantity");
+                return NoContent();
+            }
         }
     }
 }
