@@ -10,14 +10,14 @@ namespace MyAllProject.Controllers
     public class CarTrackingController : ControllerBase
     {
         // In-memory storage for demonstration purpose, data model in memory list
-        private static List<CarTracking> _trackingDate = new List<CarTracking>();
+        private static List<CarTracking> _trackingData = new List<CarTracking>();
 
         // 1. Get all Tracking Data
         [HttpGet]
         public ActionResult<IEnumerable<CarTracking>> GetAllTracking()
         {
-            lock (_trackingDate)
-                return Ok(_trackingDate.ToList());
+            lock (_trackingData)
+                return Ok(_trackingData.ToList());
         }
 
         // 2. Get Tracking by Car ID
@@ -25,9 +25,9 @@ namespace MyAllProject.Controllers
         public ActionResult<CarTracking> GetTrackingByCarID(int CarId)
         {
             // CarId is not unique; with duplicates only the first entry added is returned.
-            lock (_trackingDate)
+            lock (_trackingData)
             {
-                var track = _trackingDate.FirstOrDefault(t => t.CarId == CarId);
+                var track = _trackingData.FirstOrDefault(t => t.CarId == CarId);
                 if (track == null)
                     return NotFound("Tracking not found");
                 return Ok(track);
@@ -40,8 +40,8 @@ namespace MyAllProject.Controllers
         {
             // Any client-sent Timetamp is overwritten with the server's UTC time.
             tracking.Timetamp = DateTime.UtcNow;
-            lock (_trackingDate)
-                _trackingDate.Add(tracking);
+            lock (_trackingData)
+                _trackingData.Add(tracking);
             // The anonymous property is named CarId so it binds to the {CarId} route value of
             // GetTrackingByCarID.
             return CreatedAtAction(nameof(GetTrackingByCarID), new { tracking.CarId }, tracking);
@@ -51,9 +51,9 @@ namespace MyAllProject.Controllers
         [HttpPut("{carId}")]
         public ActionResult UpdateTracking(int carId, [FromBody] CarTracking updatedTracking)
         {
-            lock (_trackingDate)
+            lock (_trackingData)
             {
-                var track = _trackingDate.FirstOrDefault(t => t.CarId == carId);
+                var track = _trackingData.FirstOrDefault(t => t.CarId == carId);
                 if (track == null)
                     return NotFound("Data not found");
 
@@ -74,14 +74,14 @@ namespace MyAllProject.Controllers
         [HttpDelete]
         public ActionResult DeleteTracking(int carId)
         {
-            lock (_trackingDate)
+            lock (_trackingData)
             {
-                var trackData = _trackingDate.FirstOrDefault(t => t.CarId == carId);
+                var trackData = _trackingData.FirstOrDefault(t => t.CarId == carId);
                 if (trackData == null)
                     return NotFound("Data not found");
 
                 // Only the first match is removed; further entries with the same CarId stay.
-                _trackingDate.Remove(trackData);
+                _trackingData.Remove(trackData);
                 return NoContent();
             }
         }
